@@ -155,9 +155,10 @@ public class Newmenu : MonoBehaviour
 			skilltext.GetComponent<GUIText>().text = "5";
 		}	
 		iTween.FadeTo (dummy.gameObject, iTween.Hash ("alpha", 0, "delay", 0.2f));		
-		// Both pages start hidden. The menu slides in only when ShowMenu is called.
+		// Both pages start hidden, then the menu slides in.
 		StartCoroutine ("HideMenuElements");
 		StartCoroutine ("HideSettingspage");
+		ShowMenu ();
 	}
 
 	public void ShowMenu ()
@@ -258,7 +259,7 @@ public class Newmenu : MonoBehaviour
 					print ("fb");
 					PlayButtonSound(); 
 					iTween.PunchScale (fb.gameObject, iTween.Hash ("x", 0.01, "y", 0.01));
-					FBMainMenu.Instance.ShareLevelCompleteNormal();
+					ShareToFacebook ("https://play.google.com/store/apps/details?id=com.mellelix.trainsimulator2018", "Trains", "Get it on Google Play", "I drive trains. Can you beat my levels?", "https://www.facebook.com/");
 				}
 				// The active check makes only the visible button of the sign-in/sign-out pair
 				// react.
@@ -425,6 +426,12 @@ public class Newmenu : MonoBehaviour
 			PlayerPrefs.SetString ("sound", sound.ToString ());
 			print (sound);
 		}	
+	}
+
+	IEnumerator HideExitPage ()
+	{
+		Quitpopup.transform.position = new Vector3 (000f, 10.00f, 000f);
+		yield break;
 	}
 
 	IEnumerator ShowSettingspage ()

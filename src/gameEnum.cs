@@ -1,0 +1,6 @@
+// PlayerPrefs keys.
+public class gameEnum
+{
+	public static string Money = "TotalMoney";
+	public static string LevelsUnlocked = "LevelsUnlocked";
+}
