@@ -244,7 +244,7 @@ namespace UnityEngine
 	// A child's position is its parent's plus its own local offset.
 	public class Transform : Component, IEnumerable
 	{
-		public readonly List<Transform> children = new List<Transform> ();
+		readonly List<Transform> children = new List<Transform> ();
 		public Transform parent { get; private set; }
 		public Vector3 localPosition;
 		public Vector3 eulerAngles;
