@@ -182,11 +182,16 @@ namespace UnityEngine
 				Send (on ? "OnEnable" : "OnDisable");
 		}
 
+		internal MethodInfo Method (string name)
+		{
+			return GetType ().GetMethod (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		}
+
 		// Calls a script's message by name, as the engine does; an exception is printed and the frame goes on.
 		internal void Send (string message)
 		{
 			try {
-				GetType ().GetMethod (message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (this, null);
+				Method (message)?.Invoke (this, null);
 			} catch (TargetInvocationException e) {
 				Console.WriteLine (e.InnerException);
 			}
@@ -216,11 +221,6 @@ namespace UnityEngine
 		public static void print (object message)
 		{
 			Console.WriteLine (message);
-		}
-
-		MethodInfo Method (string name)
-		{
-			return GetType ().GetMethod (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		}
 
 		public void Invoke (string methodName, float time)
