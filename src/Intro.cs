@@ -40,7 +40,7 @@ public class Intro : MonoBehaviour
 		BgFi ();
 		gameObject.transform.position = animFromPosses [1].transform.position;
 		iTween.MoveTo (gameObject, iTween.Hash ("x", animPosses [1].transform.position.x, "time", animTime, "delay", 0, "easetype", "linear"));
-		transform.eulerAngles = new Vector3(transform.rotation.x,0,transform.rotation.z);
+		transform.eulerAngles = new Vector3(transform.eulerAngles.x,0,transform.eulerAngles.z);
 		Invoke ("BgFo", 3);
 	}
 	void ChangeMyCam3()
@@ -48,7 +48,7 @@ public class Intro : MonoBehaviour
 		canLookAt = true;
 		print ("3");
 		BgFi ();
-		transform.eulerAngles = new Vector3(90,transform.rotation.y,transform.rotation.z);
+		transform.eulerAngles = new Vector3(90,transform.eulerAngles.y,transform.eulerAngles.z);
 		gameObject.transform.position = animFromPosses [2].transform.position;
 		transform.eulerAngles = new Vector3(30,90,0);
 		iTween.MoveTo (gameObject, iTween.Hash ("x", animPosses [2].transform.position.x, "y", animPosses [2].transform.position.y, "z", animPosses [2].transform.position.z, "time", animTime, "delay", 0, "easetype", "linear"));

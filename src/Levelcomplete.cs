@@ -25,7 +25,7 @@ public class Levelcomplete : MonoBehaviour
 	
 	void Start ()
 	{
-		if(LevelSelection.clickedLevel >= PlayerPrefs.GetInt("unlockLevels"))
+		if(LevelSelection.clickedLevel >= PlayerPrefs.GetInt("unlockLevels") && PlayerPrefs.GetString("isLevelCompleted") == "true" && PlayerPrefs.GetString("isLevelFailed") == "false")
 		{
 			PlayerPrefs.SetInt("unlockLevels" , PlayerPrefs.GetInt ("unlockLevels") + 1);
 		}

@@ -37,7 +37,7 @@ public class LevelTests
 		Assert.Equal (900, PlayerPrefs.GetInt ("TotalMoney"));
 		Game.Play ("LevelComplete", Finished + "pref isLevelFailed true\nset Leveltarget.Finishedtime 70\nwait 1");
 		Assert.Equal (100, PlayerPrefs.GetInt ("TotalMoney"));
-		Assert.Equal (4, PlayerPrefs.GetInt ("unlockLevels"));
+		Assert.Equal (3, PlayerPrefs.GetInt ("unlockLevels"));
 	}
 
 	[Theory]
