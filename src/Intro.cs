@@ -31,15 +31,15 @@ public class Intro : MonoBehaviour
 	{
 		print ("1");
 		BgFi ();
-		gameObject.transform.position = animFromPosses [0].transform.position;
-		iTween.MoveTo (gameObject, iTween.Hash ("x", animPosses [0].transform.position.x, "time", animTime, "delay", 0, "easetype", "linear"));
+		transform.position = animFromPosses [0].position;
+		iTween.MoveTo (gameObject, iTween.Hash ("x", animPosses [0].position.x, "time", animTime, "delay", 0, "easetype", "linear"));
 	}
 	void ChangeMyCam2()
 	{
 		print ("2");
 		BgFi ();
-		gameObject.transform.position = animFromPosses [1].transform.position;
-		iTween.MoveTo (gameObject, iTween.Hash ("x", animPosses [1].transform.position.x, "time", animTime, "delay", 0, "easetype", "linear"));
+		transform.position = animFromPosses [1].position;
+		iTween.MoveTo (gameObject, iTween.Hash ("x", animPosses [1].position.x, "time", animTime, "delay", 0, "easetype", "linear"));
 		transform.eulerAngles = new Vector3(transform.eulerAngles.x,0,transform.eulerAngles.z);
 		Invoke ("BgFo", 3);
 	}
@@ -49,9 +49,9 @@ public class Intro : MonoBehaviour
 		print ("3");
 		BgFi ();
 		transform.eulerAngles = new Vector3(90,transform.eulerAngles.y,transform.eulerAngles.z);
-		gameObject.transform.position = animFromPosses [2].transform.position;
+		transform.position = animFromPosses [2].position;
 		transform.eulerAngles = new Vector3(30,90,0);
-		iTween.MoveTo (gameObject, iTween.Hash ("x", animPosses [2].transform.position.x, "y", animPosses [2].transform.position.y, "z", animPosses [2].transform.position.z, "time", animTime, "delay", 0, "easetype", "linear"));
+		iTween.MoveTo (gameObject, iTween.Hash ("x", animPosses [2].position.x, "y", animPosses [2].position.y, "z", animPosses [2].position.z, "time", animTime, "delay", 0, "easetype", "linear"));
 		Invoke ("BgFo", 3);
 		Invoke ("ChangeCam", 3);
 	}
@@ -60,7 +60,7 @@ public class Intro : MonoBehaviour
 	{
 		BgFi ();
 		GetComponent<camfollow> ().enabled = true;
-		GetComponent<Intro>().enabled = false;
+		enabled = false;
 		canLookAt = false;
 	}
 	// Update is called once per frame

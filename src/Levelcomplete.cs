@@ -45,13 +45,13 @@ public class Levelcomplete : MonoBehaviour
 				
 			}
 			
-			iTween.FadeTo(GameObject.Find("Bg").gameObject, iTween.Hash("alpha", 0.5 , "time", 0.1f ,"delay",0.1,"easetype","easeInExpo"));
-			iTween.MoveTo(GameObject.Find("Next").gameObject, iTween.Hash("y",0.08,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
-			iTween.MoveTo(GameObject.Find("Moregames").gameObject, iTween.Hash("y",0.08,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
-			iTween.MoveTo(GameObject.Find("Restart").gameObject, iTween.Hash("y",0.08,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
-			iTween.MoveTo(GameObject.Find("Scorepopup").gameObject, iTween.Hash("y",0.03,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
-			iTween.MoveTo(GameObject.Find("Gametext").gameObject, iTween.Hash("y",0.67,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
-			iTween.MoveTo(GameObject.Find("Facebook").gameObject, iTween.Hash("y",0.29,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
+			iTween.FadeTo(GameObject.Find("Bg"), iTween.Hash("alpha", 0.5 , "time", 0.1f ,"delay",0.1,"easetype","easeInExpo"));
+			iTween.MoveTo(GameObject.Find("Next"), iTween.Hash("y",0.08,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
+			iTween.MoveTo(GameObject.Find("Moregames"), iTween.Hash("y",0.08,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
+			iTween.MoveTo(GameObject.Find("Restart"), iTween.Hash("y",0.08,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
+			iTween.MoveTo(GameObject.Find("Scorepopup"), iTween.Hash("y",0.03,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
+			iTween.MoveTo(GameObject.Find("Gametext"), iTween.Hash("y",0.67,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
+			iTween.MoveTo(GameObject.Find("Facebook"), iTween.Hash("y",0.29,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
 			iTween.MoveTo(runrun3d2Gui.gameObject, iTween.Hash("y",0.38,"time",0.1,"delay",0.15,"easetype","easeOutExpo"));
 			
 			GameObject.Find("Bg").GetComponent<GUITexture>().pixelInset = new Rect(0,0,Screen.width,Screen.height);	
@@ -103,7 +103,7 @@ public class Levelcomplete : MonoBehaviour
 	}
 	void clickcontrol(Vector2 pos)
 	{
-		if(runrun3d2Gui.GetComponent<GUITexture>().GetScreenRect().Contains(pos))
+		if(runrun3d2Gui.GetScreenRect().Contains(pos))
 		{
 		}
 		

@@ -131,28 +131,28 @@ public class Newmenu : MonoBehaviour
 		CheckGoogleSignin ();
 
 		// Font size is 3% of the screen width, e.g. 1280 pixels gives 38.
-		skilltext.GetComponent<GUIText>().fontSize = (int)(Screen.width * 0.03f);
-		totalcoins.GetComponent<GUIText>().fontSize = (int)(Screen.width * 0.03f);
+		skilltext.fontSize = (int)(Screen.width * 0.03f);
+		totalcoins.fontSize = (int)(Screen.width * 0.03f);
 		
-		totalcoins.GetComponent<GUIText>().text = PlayerPrefs.GetInt ("TotalMoney").ToString ();
-		skilltext.GetComponent<GUIText>().text = "1";
+		totalcoins.text = PlayerPrefs.GetInt ("TotalMoney").ToString ();
+		skilltext.text = "1";
 		// Thresholds are checked in ascending order, so the last match wins: 0-3 unlocked shows 1,
 		// 4-6 shows 2, 7-11 shows 3, 12-15 shows 4, and 16 or more shows 5. A missing key reads as
 		// 0 and shows 1.
 		if (PlayerPrefs.GetInt ("unlockLevels") >= 4) {
-			skilltext.GetComponent<GUIText>().text = "2";
+			skilltext.text = "2";
 		}
 		
 		if (PlayerPrefs.GetInt ("unlockLevels") >= 7) {
-			skilltext.GetComponent<GUIText>().text = "3";
+			skilltext.text = "3";
 		}
 		
 		if (PlayerPrefs.GetInt ("unlockLevels") >= 12) {
-			skilltext.GetComponent<GUIText>().text = "4";
+			skilltext.text = "4";
 		}
 		
 		if (PlayerPrefs.GetInt ("unlockLevels") >= 16) {
-			skilltext.GetComponent<GUIText>().text = "5";
+			skilltext.text = "5";
 		}	
 		iTween.FadeTo (dummy.gameObject, iTween.Hash ("alpha", 0, "delay", 0.2f));		
 		// Both pages start hidden, then the menu slides in.
@@ -172,14 +172,14 @@ public class Newmenu : MonoBehaviour
 	{
 
 		iTween.MoveTo (Tittle.gameObject, iTween.Hash ("y", 0.81f, "time", 0.5, "easeType", iTween.EaseType.linear));
-		iTween.MoveTo (topbar.gameObject, iTween.Hash ("y", 0.94f, "time", 0.5, "easeType", iTween.EaseType.linear));
+		iTween.MoveTo (topbar, iTween.Hash ("y", 0.94f, "time", 0.5, "easeType", iTween.EaseType.linear));
 		iTween.MoveTo (skilltext.gameObject, iTween.Hash ("y", 0.93f, "time", 0.5, "easeType", iTween.EaseType.linear));
 		iTween.MoveTo (totalcoins.gameObject, iTween.Hash ("y", 0.93f, "time", 0.5, "easeType", iTween.EaseType.linear));
 
 		iTween.MoveTo (settingsbutton.gameObject, iTween.Hash ("x", 0.96f, "time", 0.5, "easeType", iTween.EaseType.linear));
 		iTween.MoveTo (fb.gameObject, iTween.Hash ("x", 0.16f, "time", 0.7, "easeType", iTween.EaseType.linear));
 
-		iTween.MoveTo (gplus.gameObject, iTween.Hash ("x", 0.00f, "time", 0.9, "easeType", iTween.EaseType.linear));		
+		iTween.MoveTo (gplus, iTween.Hash ("x", 0.00f, "time", 0.9, "easeType", iTween.EaseType.linear));		
 		iTween.MoveTo (noads.gameObject, iTween.Hash ("x", 0.06f, "time", 0.5, "easeType", iTween.EaseType.linear));
 		
 		iTween.MoveTo (leaderboard.gameObject, iTween.Hash ("y", 0.13f, "time", 1.1, "easeType", iTween.EaseType.linear));		
@@ -388,13 +388,13 @@ public class Newmenu : MonoBehaviour
 
 	IEnumerator HideMenuElements ()
 	{				
-		iTween.MoveTo (topbar.gameObject, iTween.Hash ("y", 1.50f, "time", 0.1, "easeType", iTween.EaseType.linear));
+		iTween.MoveTo (topbar, iTween.Hash ("y", 1.50f, "time", 0.1, "easeType", iTween.EaseType.linear));
 		iTween.MoveTo (skilltext.gameObject, iTween.Hash ("y", 1.50f, "time", 0.1, "easeType", iTween.EaseType.linear));
 		iTween.MoveTo (totalcoins.gameObject, iTween.Hash ("y", 1.50f, "time", 0.1, "easeType", iTween.EaseType.linear));
 		
 		iTween.MoveTo (settingsbutton.gameObject, iTween.Hash ("x", 1.50f, "time", 0.1, "easeType", iTween.EaseType.linear));
 		iTween.MoveTo (fb.gameObject, iTween.Hash ("x", -1.50f, "time", 0.1, "easeType", iTween.EaseType.linear));
-		iTween.MoveTo (gplus.gameObject, iTween.Hash ("x", -1.50f, "time", 0.1, "easeType", iTween.EaseType.linear));
+		iTween.MoveTo (gplus, iTween.Hash ("x", -1.50f, "time", 0.1, "easeType", iTween.EaseType.linear));
 		
 		iTween.MoveTo (leaderboard.gameObject, iTween.Hash ("y", -1.50f, "time", 0.1, "easeType", iTween.EaseType.linear));		
 		iTween.MoveTo (achievements.gameObject, iTween.Hash ("y", -1.50f, "time", 0.1, "easeType", iTween.EaseType.linear));
@@ -436,7 +436,7 @@ public class Newmenu : MonoBehaviour
 
 	IEnumerator ShowSettingspage ()
 	{				
-		iTween.MoveTo (sbg.gameObject, iTween.Hash ("y", 0, "time", 0.3, "easeType", iTween.EaseType.linear));
+		iTween.MoveTo (sbg, iTween.Hash ("y", 0, "time", 0.3, "easeType", iTween.EaseType.linear));
 		iTween.MoveTo (settings_home.gameObject, iTween.Hash ("y", 0.1, "time", 0.4, "easeType", iTween.EaseType.linear));
 		iTween.MoveTo (settings_moregames.gameObject, iTween.Hash ("y", 0.08, "time", 0.6, "easeType", iTween.EaseType.linear));
 		
@@ -447,7 +447,7 @@ public class Newmenu : MonoBehaviour
 	IEnumerator HideSettingspage ()
 	{					
 		// Near-instant tweens, but settingspage is cleared only after 0.6 s.
-		iTween.MoveTo (sbg.gameObject, iTween.Hash ("y", 1, "time", 0.01, "easeType", iTween.EaseType.linear));
+		iTween.MoveTo (sbg, iTween.Hash ("y", 1, "time", 0.01, "easeType", iTween.EaseType.linear));
 		iTween.MoveTo (settings_home.gameObject, iTween.Hash ("y", -1.50, "time", 0.01, "easeType", iTween.EaseType.linear));
 		iTween.MoveTo (settings_moregames.gameObject, iTween.Hash ("y", -1.50, "time", 0.001, "easeType", iTween.EaseType.linear));
 		
