@@ -6,9 +6,7 @@ public class Intro : MonoBehaviour
 	public Transform[] animFromPosses;
 	public float animTime;
 
-	private GameObject lookObj;
 	private bool canLookAt;
-	private int i = 1;
 	// Use this for initialization
 	void Start () 
 	{
