@@ -107,7 +107,7 @@ public class Newmenu : MonoBehaviour
 
 		// Parks the quit popup at y 10, well outside the 0-1 viewport range the other elements
 		// use.
-		Quitpopup.transform.position = new Vector3 (000f, 10.00f, 000f);
+		Quitpopup.transform.position = new Vector3 (0f, 10f, 0f);
 		
 	}
 
@@ -430,7 +430,7 @@ public class Newmenu : MonoBehaviour
 
 	IEnumerator HideExitPage ()
 	{
-		Quitpopup.transform.position = new Vector3 (000f, 10.00f, 000f);
+		Quitpopup.transform.position = new Vector3 (0f, 10f, 0f);
 		yield break;
 	}
 
