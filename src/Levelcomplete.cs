@@ -18,9 +18,9 @@ public class Levelcomplete : MonoBehaviour
 	private float buildTexPageWidth=1280;
 	private float buildTexPageHeight=800;
 	
-	void GuiTextureSizer(GUITexture guitextureName,float textureWidth,float textureHeight)
+	void GuiTextureSizer(GUITexture guiTexture,float textureWidth,float textureHeight)
 	{
-		guitextureName.pixelInset=new Rect(0,0,Screen.width*(textureWidth/buildTexPageWidth),Screen.height*(textureHeight/buildTexPageHeight));
+		guiTexture.pixelInset=new Rect(0,0,Screen.width*(textureWidth/buildTexPageWidth),Screen.height*(textureHeight/buildTexPageHeight));
 	}
 	
 	void Start ()
